@@ -1,0 +1,13 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Represents the NativeAd type.
+    /// </summary>
+    public enum NativeAdType
+    {
+        /// <summary>
+        /// This is the only member, and it is also the default value.
+        /// </summary>
+        CustomTemplate = 0,
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class SpellInfo : MonoBehaviour {
+	public AnimalDefine.eSpellType type;
+}
