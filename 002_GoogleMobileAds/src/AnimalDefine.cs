@@ -30,6 +30,7 @@ public class AnimalDefine
         eAnimal_WTiger  =18,
         eAnimal_Zebra   =19,
         eAnimal_Max     =20,
+        eAnimal_Random  =20,
     }
 
     // 行動モードタイプ

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
-using IxmeNex;
 
 public class ShopMain : MonoBehaviour {
     private enum EShopState {
