@@ -319,9 +319,8 @@ public class SaveManager : MonoBehaviour
             for (int i = 0; i< 20; ++i)
             {
                 data = LoadByte();
-                // Kind 14 is never enabled from the file, and a 0 byte never disables a kind, it
-                // only skips it.
-                if ((i != 14) && (data == 1)) {
+                // A 0 byte never disables a kind, it only skips it.
+                if (data == 1) {
                     prefab_manager.SetEnable((AnimalDefine.eKind)i, true);
                 }
             }

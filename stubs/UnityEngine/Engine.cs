@@ -158,7 +158,13 @@ namespace UnityEngine
 			try { m.Invoke(c, args); }
 			catch (TargetInvocationException e)
 			{
-				Print("exception in " + c.GetType().Name + "." + name + ": " + e.InnerException);
+				List<string> lines = new List<string>();
+				foreach (string l in e.InnerException.ToString().Split('\n'))
+				{
+					string t = l.TrimStart();
+					if (!t.StartsWith("at System.") && !t.StartsWith("at Microsoft.") && !t.StartsWith("at Interop.") && !t.StartsWith("at InvokeStub")) { lines.Add(l.TrimEnd()); }
+				}
+				Print("exception in " + c.GetType().Name + "." + name + ": " + string.Join("\n", lines));
 			}
 		}
 

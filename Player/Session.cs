@@ -1,0 +1,106 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+namespace Player
+{
+	// The Player's commands: frames, wait, tap, down, move, up, drag, press, send, screen, scene,
+	// quit. GUI points: x right, y down from the top-left.
+	public class Session
+	{
+		public void Start(string scene)
+		{
+			Scenes.Register();
+			Engine.Load(scene ?? Engine.SceneAt(0));
+		}
+
+		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		public void Frames(int n)
+		{
+			for (int i = 0; i < n; i++) { Engine.Frame(); }
+		}
+
+		// Runs one command; false at quit.
+		public bool Run(string line)
+		{
+			string[] a = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (a.Length == 0 || a[0].StartsWith("#")) { return true; }
+			try
+			{
+				switch (a[0])
+				{
+					case "quit": return false;
+					case "frames": Frames(int.Parse(a[1])); break;
+					case "wait": Frames((int)Math.Round(F(a[1]) * 30f)); break;
+					case "tap":
+						Input.Set(F(a[1]), F(a[2]), true); Engine.Frame();
+						Input.Set(false); Engine.Frame();
+						break;
+					case "down": Input.Set(F(a[1]), F(a[2]), true); Engine.Frame(); break;
+					case "move": Input.Set(F(a[1]), F(a[2]), true); Engine.Frame(); break;
+					case "up": Input.Set(false); Engine.Frame(); break;
+					case "drag":
+						Drag(F(a[1]), F(a[2]), F(a[3]), F(a[4]), int.Parse(a[5]));
+						break;
+					case "press": Press(a[1]); break;
+					case "send": Send(a[1], a[2]); break;
+					case "screen": Screen(); break;
+					case "scene": Engine.Print("scene: " + Engine.loadedScene); break;
+					default: Engine.Print("error: unknown command '" + a[0] + "'"); break;
+				}
+			}
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+			{
+				Engine.Print("error: bad arguments for '" + a[0] + "'");
+			}
+			return true;
+		}
+
+		void Drag(float x1, float y1, float x2, float y2, int n)
+		{
+			Input.Set(x1, y1, true);
+			Engine.Frame();
+			for (int i = 1; i <= n; i++)
+			{
+				Input.Set(x1 + (x2 - x1) * i / n, y1 + (y2 - y1) * i / n, true);
+				Engine.Frame();
+			}
+			Input.Set(false);
+			Engine.Frame();
+		}
+
+		void Press(string name)
+		{
+			GameObject go = Engine.FindByName(name);
+			UnityEngine.UI.Button button = go == null ? null : go.GetComponentInChildren<UnityEngine.UI.Button>();
+			if (button == null) { Engine.Print("error: no button under '" + name + "'"); return; }
+			Engine.Print("pressed " + name);
+			button.onClick.Invoke();
+			Engine.Frame();
+		}
+
+		void Send(string name, string method)
+		{
+			GameObject go = Engine.FindByName(name);
+			if (go == null) { Engine.Print("error: no object named '" + name + "'"); return; }
+			go.SendMessage(method);
+		}
+
+		// What the last frame drew, then the colliders the first camera sees, at their GUI point.
+		void Screen()
+		{
+			foreach (Drawn d in GUI.lastScreen) { Engine.Print(d.ToString()); }
+			Camera[] cams = Camera.allCameras;
+			if (cams.Length == 0) { return; }
+			foreach (Component c in Engine.Live())
+			{
+				if (!(c is Collider)) { continue; }
+				Vector3 v = cams[0].WorldToViewportPoint(c.transform.position);
+				if (v.z <= 0f || v.x < 0f || v.x > 1f || v.y < 0f || v.y > 1f) { continue; }
+				Engine.Print(string.Format(CultureInfo.InvariantCulture, "object {0} at ({1:0}, {2:0}) distance {3:0.#}",
+					c.name, v.x * UnityEngine.Screen.width, (1f - v.y) * UnityEngine.Screen.height, v.z));
+			}
+		}
+	}
+}
