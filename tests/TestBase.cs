@@ -39,6 +39,22 @@ namespace Tests
 			player.Start(scene);
 		}
 
+		// Writes a save as an earlier run would have left it: these products owned.
+		protected static void SavedWith(params ShopDefine.eProductID[] products)
+		{
+			Engine.Build(() =>
+			{
+				GameObject save = new GameObject("SaveManager");
+				save.AddComponent<SaveManager>();
+				save.AddComponent<StreamSystem>();
+				new GameObject("AnimalPrefabManager").AddComponent<AnimalPrefabManager>();
+				new GameObject("SceanInfo").AddComponent<SceanInfo>();
+			});
+			foreach (ShopDefine.eProductID p in products) { AnimalUtil.Unlock_AnimalPack(p); }
+			SaveUtil.Save();
+			Engine.Reset();
+		}
+
 		protected void Run(params string[] commands)
 		{
 			foreach (string c in commands) { player.Run(c); }

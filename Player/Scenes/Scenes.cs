@@ -16,6 +16,10 @@ namespace Player
 			Engine.RegisterScene("Logo", Logo);
 			Engine.RegisterScene("StartMenu_FreeMobile", StartMenuFree);
 			Engine.RegisterScene("StartMenu_au", StartMenuAu);
+			foreach (string name in new[] { "ShopMobile", "SettingModeMobile", "FreeMoveModeMobile", "WorldModeMobile", "ScreenSaverMobile" })
+			{
+				Engine.RegisterScene(name, () => Engine.Print("scene " + name + " is not built yet"));
+			}
 		}
 
 		static GameObject Obj(string name, GameObject parent = null)

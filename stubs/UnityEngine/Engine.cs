@@ -19,6 +19,7 @@ namespace UnityEngine
 		static readonly List<Action> later = new List<Action>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static int defer;
+		static long awakeCount;
 		static string pendingScene;
 		internal static string loadedScene;
 		internal static int frameCount;
@@ -103,7 +104,7 @@ namespace UnityEngine
 			{
 				Behaviour b = c as Behaviour;
 				if (b == null || b.destroyed || !go.activeInHierarchy) { continue; }
-				if (!b.awoken) { b.awoken = true; Call(b, "Awake"); }
+				if (!b.awoken) { b.awoken = true; b.awakeOrder = ++awakeCount; Call(b, "Awake"); }
 				if (b.enabled && !b.onEnabled && !b.destroyed && go.activeInHierarchy) { b.onEnabled = true; Call(b, "OnEnable"); }
 			}
 			foreach (Transform child in go.transform.children.ToArray()) { ActivateTree(child.gameObject); }
@@ -331,18 +332,22 @@ namespace UnityEngine
 			later.Clear();
 			foreach (Action a in answers) { a(); }
 
+			// Start runs in the order the scripts woke, before their first Update.
 			for (bool any = true; any; )
 			{
-				any = false;
+				List<MonoBehaviour> pending = new List<MonoBehaviour>();
 				foreach (Component c in Live())
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && mb.awoken && !mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
-					{
-						mb.started = true;
-						any = true;
-						Call(mb, "Start");
-					}
+					if (mb != null && mb.awoken && !mb.started && mb.enabled && mb.gameObject.activeInHierarchy) { pending.Add(mb); }
+				}
+				pending.Sort((a, b) => a.awakeOrder.CompareTo(b.awakeOrder));
+				any = pending.Count > 0;
+				foreach (MonoBehaviour mb in pending)
+				{
+					if (mb.destroyed || mb.started) { continue; }
+					mb.started = true;
+					Call(mb, "Start");
 				}
 			}
 			Pass("FixedUpdate");

@@ -89,6 +89,7 @@ namespace UnityEngine
 	{
 		bool m_Enabled = true;
 		internal bool awoken, onEnabled, started;
+		internal long awakeOrder;
 
 		public bool enabled
 		{
