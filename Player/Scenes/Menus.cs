@@ -25,17 +25,6 @@ namespace Player
 			Add<SceanInfo>(loader.mSceanInfo);
 		}
 
-		// A fresh install has only the kinds that no pack or service unlocks.
-		static GameObject AnimalManagerPrefab()
-		{
-			GameObject go = Prefab("AnimalPrefabManager");
-			AnimalPrefabManager m = Add<AnimalPrefabManager>(go);
-			m.mElephantFlag = true;
-			m.mParrotFlag = true;
-			m.mZebraFlag = true;
-			return go;
-		}
-
 		static StartMenu_Title Title()
 		{
 			StartMenu_Title title = Add<StartMenu_Title>(Obj("Title"));

@@ -16,10 +16,11 @@ namespace Player
 			Engine.RegisterScene("Logo", Logo);
 			Engine.RegisterScene("StartMenu_FreeMobile", StartMenuFree);
 			Engine.RegisterScene("StartMenu_au", StartMenuAu);
-			foreach (string name in new[] { "ShopMobile", "SettingModeMobile", "FreeMoveModeMobile", "WorldModeMobile", "ScreenSaverMobile" })
-			{
-				Engine.RegisterScene(name, () => Engine.Print("scene " + name + " is not built yet"));
-			}
+			Engine.RegisterScene("ShopMobile", Shop);
+			Engine.RegisterScene("SettingModeMobile", Setting);
+			Engine.RegisterScene("FreeMoveModeMobile", Zoo);
+			Engine.RegisterScene("WorldModeMobile", World);
+			Engine.RegisterScene("ScreenSaverMobile", ScreenSaver);
 		}
 
 		static GameObject Obj(string name, GameObject parent = null)
