@@ -96,7 +96,8 @@ namespace Player
 			foreach (Component c in Engine.Live())
 			{
 				if (!(c is Collider)) { continue; }
-				Vector3 v = cams[0].WorldToViewportPoint(c.transform.position);
+				CapsuleCollider cc = c as CapsuleCollider;
+				Vector3 v = cams[0].WorldToViewportPoint(cc != null ? c.transform.TransformPoint(cc.center) : c.transform.position);
 				if (v.z <= 0f || v.x < 0f || v.x > 1f || v.y < 0f || v.y > 1f) { continue; }
 				Engine.Print(string.Format(CultureInfo.InvariantCulture, "object {0} at ({1:0}, {2:0}) distance {3:0.#}",
 					c.name, v.x * UnityEngine.Screen.width, (1f - v.y) * UnityEngine.Screen.height, v.z));

@@ -102,6 +102,32 @@ namespace Player
 			return go;
 		}
 
+		// One spell (the animal's name) per AnimalDefine.eSpellType, with its voice and a short
+		// sparkle that removes itself.
+		static SpellManage Spells(GameObject go)
+		{
+			SpellManage sm = Add<SpellManage>(go);
+			sm.lifeSec = 5f;
+			string[] names = System.Enum.GetNames(typeof(AnimalDefine.eSpellType));
+			sm.prefabArray = new GameObject[names.Length];
+			for (int i = 0; i < names.Length; i++)
+			{
+				GameObject spell = Prefab("Spell" + names[i].Substring(1));
+				GameObject model = Obj(spell.name + "Model", spell);
+				Animation anim = Add<Animation>(model);
+				anim.AddClip(new AnimationClip("an000_xx", 1f, WrapMode.Once));
+				anim.AddClip(new AnimationClip("an001_xx", 2f, WrapMode.Loop));
+				SpellMotion motion = Add<SpellMotion>(spell);
+				motion.model = model;
+				motion.spellAudio = SE(spell, "Voice" + names[i].Substring(1), 4);
+				GameObject sparkle = Obj(spell.name + "Sparkle", spell);
+				Add<ParticleEmitter>(sparkle);
+				Add<DestroyTimer>(sparkle);
+				sm.prefabArray[i] = spell;
+			}
+			return sm;
+		}
+
 		static AnimalFactory Factory(GameObject go, bool createFirst)
 		{
 			AnimalFactory f = Add<AnimalFactory>(go);

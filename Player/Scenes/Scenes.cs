@@ -59,6 +59,39 @@ namespace Player
 			return b;
 		}
 
+		// An SEPlayer with its AudioSource and count clips named name0, name1, ...
+		static SEPlayer SE(GameObject go, string name, int count)
+		{
+			Add<AudioSource>(go);
+			SEPlayer se = Add<SEPlayer>(go);
+			se.audioClipArray = new AudioClip[count];
+			for (int i = 0; i < count; i++) { se.audioClipArray[i] = new AudioClip(name + i); }
+			return se;
+		}
+
+		// How-to plates, sliding in one by one.
+		static PlateGUI[] HowTo(string name, int count)
+		{
+			PlateGUI[] plates = new PlateGUI[count];
+			for (int i = 0; i < count; i++)
+			{
+				plates[i] = Add<PlateGUI>(Obj(name + i));
+				plates[i].texture = Tex(name + i, 1024, 576);
+			}
+			return plates;
+		}
+
+		static GameObject CameraObj(string name, Vector3 pos, Vector3 euler, bool active)
+		{
+			GameObject go = Obj(name);
+			go.transform.position = pos;
+			go.transform.localEulerAngles = euler;
+			Add<Camera>(go);
+			Add<AudioListener>(go);
+			go.SetActive(active);
+			return go;
+		}
+
 		static Fader MakeFader()
 		{
 			Fader f = Add<Fader>(Obj("Fader"));

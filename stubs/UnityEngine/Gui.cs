@@ -90,11 +90,16 @@ namespace UnityEngine
 
 		static string Name(Object o) { return o == null ? "(none)" : o.name; }
 
+		internal static string UV(Rect r)
+		{
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, " uv({0:0.###}, {1:0.###}, {2:0.###}x{3:0.###})", r.x, r.y, r.width, r.height);
+		}
+
 		public static void DrawTexture(Rect position, Texture image) { Record("texture", Name(image), position); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Record("texture", Name(image), position); }
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
 		{
-			Record("texture", Name(image) + " uv" + texCoords, position);
+			Record("texture", Name(image) + UV(texCoords), position);
 		}
 		public static void Label(Rect position, string text) { Record("label", "\"" + text + "\"", position); }
 
@@ -109,7 +114,7 @@ namespace UnityEngine
 	{
 		public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder)
 		{
-			GUI.Record("texture", (texture == null ? "(none)" : texture.name) + " uv" + sourceRect, screenRect);
+			GUI.Record("texture", (texture == null ? "(none)" : texture.name) + GUI.UV(sourceRect), screenRect);
 		}
 	}
 
