@@ -91,6 +91,11 @@ namespace Player
 		void Screen()
 		{
 			foreach (Drawn d in GUI.lastScreen) { Engine.Print(d.ToString()); }
+			foreach (Component c in Engine.Live())
+			{
+				GUIText t = c as GUIText;
+				if (t != null && t.enabled) { Engine.Print("text " + t.name + " \"" + t.text + "\""); }
+			}
 			Camera[] cams = Camera.allCameras;
 			if (cams.Length == 0) { return; }
 			foreach (Component c in Engine.Live())

@@ -119,6 +119,7 @@ namespace Tests
 			Run("up", "wait 1.5");
 			Assert.True(Cam().IsZoom());
 			Assert.Equal(AnimalDefine.eActMode.eAct_Special, animal.GetMode());
+			Assert.Matches("Voice[01]$", animal.GetComponent<AudioSource>().lastClip.name);
 			Assert.True(Vector3.Distance(Camera.allCameras[0].transform.position, animal.transform.position) < Vector3.Distance(home, animal.transform.position));
 			SpellMotion spell = Find<SpellMotion>();
 			Assert.Equal("Spell" + animal.kind.ToString().Substring(8) + "(Clone)", spell.name);

@@ -17,6 +17,7 @@ namespace Player
 		static void Loader()
 		{
 			ObjectLoader loader = Add<ObjectLoader>(Obj("ObjectLoader"));
+			Add<ScreenRotate>(loader.gameObject);
 			loader.mAnimalPrefabManager = AnimalManagerPrefab();
 			loader.mSaveManager = Prefab("SaveManager");
 			Add<SaveManager>(loader.mSaveManager);

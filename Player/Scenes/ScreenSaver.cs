@@ -32,13 +32,14 @@ namespace Player
 			main.AnimalCraeters = new GameObject[] {
 				Creater("CreaterNorth", f, new Vector3(5, 0, 20), 180f), Creater("CreaterSouth", f, new Vector3(5, 0, -20), 0f) };
 
-			// A herd runner in the distance, always playing its run.
+			// A herd runner in the distance, always playing its run; it can swell for a while.
 			GameObject runner = Obj("HerdZebra");
 			runner.transform.position = new Vector3(40, 0, 10);
 			GameObject model = Obj("HerdZebraModel", runner);
 			Add<Animation>(model).AddClip(new AnimationClip("an002_xx", 0.7f, WrapMode.Loop));
 			Add<AnimalMotion>(runner).model = model;
 			Add<AnimalSS>(runner);
+			Add<AnimalScaleChange>(runner).scaleMax = 1.5f;
 
 			main.grass = Obj("Grass");
 			main.btnBack = Btn("Back");

@@ -43,6 +43,17 @@ namespace Player
 			tap.howToPlateEn = HowTo("HowToEN", 3);
 
 			manage.grass = Obj("Grass");
+			// The river's water scrolls; the sky has no cloud material here, so that entry is skipped.
+			GameObject river = Obj("River");
+			Add<Renderer>(river).shared = new[] { new Material("Water"), new Material("Bank") };
+			AnimUV uv = Add<AnimUV>(river);
+			uv.materialName = new[] { "Water", "Cloud" };
+			uv.propertyName = new[] { "_MainTex", "_MainTex" };
+			uv.scrollSpeedX = new[] { 0.05f, 0.01f };
+			uv.scrollSpeedY = new[] { 0.02f, 0f };
+			GameObject counter = Obj("AnimalCounter");
+			Add<GUIText>(counter);
+			Add<AnimalCounter>(counter);
 			manage.main = tap;
 			manage.btnBack = Btn("Back");
 			manage.btnCamChange = Btn("CamChange");

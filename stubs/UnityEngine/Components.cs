@@ -147,16 +147,27 @@ namespace UnityEngine
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
 	}
 
+	// materials gives this renderer its own instances of the shared materials, named as the
+	// engine names them ("Water (Instance)").
 	public class Renderer : Component
 	{
-		public Material[] materials { get; internal set; } = new Material[0];
+		internal Material[] shared = new Material[0];
+		Material[] instances;
 
-		internal override void CopyTo(Component clone, Func<object, object> map)
+		public Material[] materials
 		{
-			Material[] copies = new Material[materials.Length];
-			for (int i = 0; i < copies.Length; i++) { copies[i] = new Material(materials[i].name); }
-			((Renderer)clone).materials = copies;
+			get
+			{
+				if (instances == null)
+				{
+					instances = new Material[shared.Length];
+					for (int i = 0; i < shared.Length; i++) { instances[i] = new Material(shared[i].name + " (Instance)"); }
+				}
+				return instances;
+			}
 		}
+
+		internal override void CopyTo(Component clone, Func<object, object> map) { ((Renderer)clone).shared = shared; }
 	}
 
 	public class Canvas : Behaviour { }
