@@ -8,18 +8,6 @@ namespace Tests
 	// Pack numbering, saving and the trial unlock, through the game's own managers.
 	public class SaveTests : TestBase
 	{
-		static void Managers()
-		{
-			Engine.Build(() =>
-			{
-				GameObject save = new GameObject("SaveManager");
-				save.AddComponent<SaveManager>();
-				save.AddComponent<StreamSystem>();
-				new GameObject("AnimalPrefabManager").AddComponent<AnimalPrefabManager>();
-				new GameObject("SceanInfo").AddComponent<SceanInfo>();
-			});
-		}
-
 		static int EnabledCount()
 		{
 			AnimalPrefabManager m = Find<AnimalPrefabManager>();

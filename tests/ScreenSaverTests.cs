@@ -17,12 +17,6 @@ namespace Tests
 			Assert.Equal("ScreenSaverMobile", Engine.loadedScene);
 		}
 
-		static string At(Component animal)
-		{
-			CapsuleCollider c = animal.GetComponent<CapsuleCollider>();
-			Vector3 v = Camera.allCameras[0].WorldToViewportPoint(animal.transform.TransformPoint(c.center));
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", v.x * 1280, (1 - v.y) * 720);
-		}
 
 		// The nearest animal the camera sees, well inside the screen.
 		static AnimalBehaviour Visible()

@@ -39,8 +39,8 @@ namespace Tests
 			player.Start(scene);
 		}
 
-		// Writes a save as an earlier run would have left it: these products owned.
-		protected static void SavedWith(params ShopDefine.eProductID[] products)
+		// The kept managers, as ObjectLoader's prefabs make them.
+		protected static void Managers()
 		{
 			Engine.Build(() =>
 			{
@@ -50,6 +50,12 @@ namespace Tests
 				new GameObject("AnimalPrefabManager").AddComponent<AnimalPrefabManager>();
 				new GameObject("SceanInfo").AddComponent<SceanInfo>();
 			});
+		}
+
+		// Writes a save as an earlier run would have left it: these products owned.
+		protected static void SavedWith(params ShopDefine.eProductID[] products)
+		{
+			Managers();
 			foreach (ShopDefine.eProductID p in products) { AnimalUtil.Unlock_AnimalPack(p); }
 			SaveUtil.Save();
 			Engine.Reset();
@@ -67,6 +73,14 @@ namespace Tests
 		protected static bool Drawn(string what) { return GUI.lastScreen.Any(d => d.what.StartsWith(what)); }
 
 		protected static Rect RectOf(string what) { return GUI.lastScreen.Last(d => d.what.StartsWith(what)).rect; }
+
+		// The GUI point where the first camera sees an animal's body.
+		protected static string At(Component animal)
+		{
+			CapsuleCollider c = animal.GetComponent<CapsuleCollider>();
+			Vector3 v = Camera.allCameras[0].WorldToViewportPoint(animal.transform.TransformPoint(c.center));
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", v.x * 1280, (1 - v.y) * 720);
+		}
 
 		// Taps the middle of the last drawn item whose texture name starts with what.
 		protected void TapOn(string what)

@@ -28,13 +28,6 @@ namespace Tests
 
 		static AnimalBehaviour[] Animals() { return Object.FindObjectsOfType<AnimalBehaviour>(); }
 
-		// The GUI point where the first camera sees the animal's body.
-		static string At(Component animal)
-		{
-			CapsuleCollider c = animal.GetComponent<CapsuleCollider>();
-			Vector3 v = Camera.allCameras[0].WorldToViewportPoint(animal.transform.TransformPoint(c.center));
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", v.x * 1280, (1 - v.y) * 720);
-		}
 
 		void Choose(AnimalDefine.eKind kind)
 		{
