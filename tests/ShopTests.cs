@@ -25,7 +25,7 @@ namespace Tests
 		}
 
 		// The plate draws its sold-out mark from its atlas (uv 0.5, 0.565).
-		static bool SoldOut(int plate) { return Drawn("ShopPlate" + plate + " uv(1, 1, 0x0)"); }
+		static bool SoldOut(int plate) { return Drawn("ShopPlate" + plate + " uv(0.5, 0.565,"); }
 
 		static bool PlatesIn() { return Enumerable.Range(0, 7).All(i => RectOf("ShopPlate" + i).x < Screen.width); }
 
