@@ -95,6 +95,8 @@ namespace Player
 			{
 				GUIText t = c as GUIText;
 				if (t != null && t.enabled) { Engine.Print("text " + t.name + " \"" + t.text + "\""); }
+				UnityEngine.UI.Image img = c as UnityEngine.UI.Image;
+				if (img != null && img.enabled) { Engine.Print("image " + img.transform.parent.name + "/" + img.name + " " + (img.sprite == null ? "(none)" : img.sprite.name)); }
 			}
 			Camera[] cams = Camera.allCameras;
 			if (cams.Length == 0) { return; }

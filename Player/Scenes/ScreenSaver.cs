@@ -49,12 +49,13 @@ namespace Player
 			main.fader = MakeFader();
 		}
 
+		// An animal creator facing yaw; without a factory given it gets its own.
 		static GameObject Creater(string name, AnimalFactory factory, Vector3 pos, float yaw)
 		{
 			GameObject go = Obj(name);
 			go.transform.position = pos;
 			go.transform.localEulerAngles = new Vector3(0, yaw, 0);
-			Add<AnimalCreater_SS>(go).animalFactory = factory;
+			Add<AnimalCreater_SS>(go).animalFactory = factory ?? Factory(go, false);
 			return go;
 		}
 	}

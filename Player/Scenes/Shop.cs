@@ -60,7 +60,11 @@ namespace Player
 			shop.camMain = cam;
 			shop.safariCamera = cam.cameraArray[6];
 			shop.animalPackRoot = Obj("AnimalPack");
-			shop.animalCreaterArray = new[] { ShopCreater("CreaterNorth", 40, 180), ShopCreater("CreaterSouth", -40, 0) };
+			// The Safari preview creators, each with its own factory so its animals hide with it;
+			// off until the viewer plate is picked.
+			shop.animalCreaterArray = new[] {
+				Creater("CreaterNorth", null, new Vector3(0, 0, 40), 180), Creater("CreaterSouth", null, new Vector3(0, 0, -40), 0) };
+			foreach (GameObject c in shop.animalCreaterArray) { c.SetActive(false); }
 
 			shop.dialogPrefab = Add<ShopDialogCanNotPlayment>(Prefab("ShopDialog"));
 			shop.dialogPrefab.baseTex = Tex("ShopDialogBase", 512, 256);
@@ -96,18 +100,6 @@ namespace Player
 			b.uvInfo = new Rect(0f, 0.25f, 0.5f, 0.125f);
 			b.uvInfoPush = new Rect(0f, 0.125f, 0.5f, 0.125f);
 			return b;
-		}
-
-		// A Safari preview creator with its own factory, so its animals hide with it; off until
-		// the viewer plate is picked.
-		static GameObject ShopCreater(string name, float z, float yaw)
-		{
-			GameObject go = Obj(name);
-			go.transform.position = new Vector3(0, 0, z);
-			go.transform.localEulerAngles = new Vector3(0, yaw, 0);
-			Add<AnimalCreater_SS>(go).animalFactory = Factory(go, false);
-			go.SetActive(false);
-			return go;
 		}
 
 		// A uGUI dialog: an Animator and an Image at each path; the first level of a path that
