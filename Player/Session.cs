@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -100,15 +101,33 @@ namespace Player
 			}
 			Camera[] cams = Camera.allCameras;
 			if (cams.Length == 0) { return; }
+			// Colliders (animals), and animated roots without one (spells, the herd runner).
+			List<Transform> listed = new List<Transform>();
 			foreach (Component c in Engine.Live())
 			{
+				if (c is Animation && !HasCollider(c.transform) && !listed.Contains(c.transform.root))
+				{
+					listed.Add(c.transform.root);
+					ListObject(cams[0], c.transform.root.name, c.transform.root.position);
+				}
 				if (!(c is Collider)) { continue; }
 				CapsuleCollider cc = c as CapsuleCollider;
-				Vector3 v = cams[0].WorldToViewportPoint(cc != null ? c.transform.TransformPoint(cc.center) : c.transform.position);
-				if (v.z <= 0f || v.x < 0f || v.x > 1f || v.y < 0f || v.y > 1f) { continue; }
-				Engine.Print(string.Format(CultureInfo.InvariantCulture, "object {0} at ({1:0}, {2:0}) distance {3:0.#}",
-					c.name, v.x * UnityEngine.Screen.width, (1f - v.y) * UnityEngine.Screen.height, v.z));
+				ListObject(cams[0], c.name, cc != null ? c.transform.TransformPoint(cc.center) : c.transform.position);
 			}
+		}
+
+		static bool HasCollider(Transform t)
+		{
+			for (; t != null; t = t.parent) { if (t.GetComponent<Collider>() != null) { return true; } }
+			return false;
+		}
+
+		static void ListObject(Camera cam, string name, Vector3 pos)
+		{
+			Vector3 v = cam.WorldToViewportPoint(pos);
+			if (v.z <= 0f || v.x < 0f || v.x > 1f || v.y < 0f || v.y > 1f) { return; }
+			Engine.Print(string.Format(CultureInfo.InvariantCulture, "object {0} at ({1:0}, {2:0}) distance {3:0.#}",
+				name, v.x * UnityEngine.Screen.width, (1f - v.y) * UnityEngine.Screen.height, v.z));
 		}
 	}
 }
