@@ -128,11 +128,10 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		internal int plays;
 		internal AudioClip lastClip;
-		public void Play() { plays++; }
+		public void Play() { }
 		public void Stop() { }
-		public void PlayOneShot(AudioClip clip) { plays++; lastClip = clip; }
+		public void PlayOneShot(AudioClip clip) { lastClip = clip; }
 	}
 
 	public class ParticleEmitter : Component

@@ -22,7 +22,6 @@ namespace UnityEngine
 		static long awakeCount;
 		static string pendingScene;
 		internal static string loadedScene;
-		internal static int frameCount;
 
 		internal static void Print(string line)
 		{
@@ -325,7 +324,6 @@ namespace UnityEngine
 
 		internal static void Frame()
 		{
-			frameCount++;
 			Time.time += Time.deltaTime;
 			Input.BeginFrame();
 			Action[] answers = later.ToArray();
@@ -383,7 +381,6 @@ namespace UnityEngine
 			log.Clear();
 			pendingScene = null;
 			loadedScene = null;
-			frameCount = 0;
 			Time.time = 0f;
 			Input.Reset();
 			Screen.Reset();
