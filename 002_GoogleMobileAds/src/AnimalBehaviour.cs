@@ -440,7 +440,7 @@ public class AnimalBehaviour : MonoBehaviour
 		    Vector3 tScreenPos = Camera.allCameras[0].WorldToViewportPoint( mTrans.position );
 
 			// 画面外に塊がいるか
-			if( tScreenPos.x < -mCamOutViewPosX || tScreenPos.x > mCamOutViewPosX || tScreenPos.y < -mCamOutViewPosY || tScreenPos.y > mCamOutViewPosY || tScreenPos.z < 0.0f )
+			if( tScreenPos.x < 1.0f - mCamOutViewPosX || tScreenPos.x > mCamOutViewPosX || tScreenPos.y < 1.0f - mCamOutViewPosY || tScreenPos.y > mCamOutViewPosY || tScreenPos.z < 0.0f )
 			{
                 int createNum = GetAnimalNum();
 				float ratio = 0.0f;
@@ -892,10 +892,9 @@ public class AnimalBehaviour : MonoBehaviour
 					}
 
 					int idx = (int)(Random.value * (float)cnt);
-					// Random.value can be 1.0, which would give idx == cnt. The final else branch
-					// absorbs that case.
+					// Random.value can be 1.0, which would give idx == cnt; it is kept to the last one.
 					if( idx >= cnt ){
-						idx = cnt;
+						idx = cnt - 1;
 					}
 
                     if (idx == 0){

@@ -77,7 +77,7 @@ public class AnimalChangeBtn_Single : MonoBehaviour {
 		mRectBase.y		=	mPosCenter.y - mSizeBase*0.5f;
 		mSize			=	0;
 		mRect.x			=	mPosCenter.x;
-		mRect.x			=	mPosCenter.y;
+		mRect.y			=	mPosCenter.y;
 		mRect.width		=	0;
 		mRect.height	=	0;
 		

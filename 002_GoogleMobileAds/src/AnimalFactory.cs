@@ -213,8 +213,8 @@ public class AnimalFactory : MonoBehaviour {
 
 	public void SendStop()
 	{
-		// Stop count only rises while it is above the spawned count.
-		if(createAnimalCnt < stopAnimalCnt)
+		// Stop count rises while it is below the spawned count.
+		if(stopAnimalCnt < createAnimalCnt)
 		{
 			stopAnimalCnt++;
 		}
@@ -508,6 +508,10 @@ public class AnimalFactory : MonoBehaviour {
 		}
 
 		int enableNum = kindArray.Length;
+		if(enableNum <= 0)
+		{
+			return false;
+		}
 		
 		// 生成する動物のインデックスを求める
 		int createIdx = (int)(randVal*enableNum);

@@ -127,8 +127,11 @@ public class AnimalMotion : MonoBehaviour {
 				mAnim.Sample();
 			}
 		}
-		// Each play gets a speed in [0.9,1.1] to vary animals.
-		mAnim[mName].speed = Random.Range(0.9f,1.1f);
+		// Each play gets a speed in [0.9,1.1] to vary animals; a clip the model lacks is skipped.
+		if(mAnim[mName] != null)
+		{
+			mAnim[mName].speed = Random.Range(0.9f,1.1f);
+		}
 
 		// 一回再生・デフォルトのモーションは最終フレームで止める設定にする
 		AnimationState anim_state = mAnim[mName];

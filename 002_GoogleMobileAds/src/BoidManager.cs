@@ -490,9 +490,11 @@ public class BoidManager : MonoBehaviour {
 				targetDir.y			= obj.forward.y;
 				float	thisAngle	= obj.localEulerAngles.y;
 				
-				// Vector3.Angle never exceeds 180 and has no sign, so this always turns the
-				// heading the same way.
+				// Vector3.Angle has no sign; a target on the left makes it negative.
 				float	dotRight	= Vector3.Angle( obj.forward,  targetDir );
+				if( Vector3.Cross( obj.forward, targetDir ).y < 0 ) {
+					dotRight	=	-dotRight;
+				}
 				if( dotRight > 180 ) {
 					dotRight	-=	360;
 				}

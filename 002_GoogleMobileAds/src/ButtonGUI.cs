@@ -248,8 +248,11 @@ public class ButtonGUI : MonoBehaviour {
 				// Transitional states draw the button only for looks. Only the In state reacts to
 				// clicks.
 				case eBtnState.OutToIn:
-					GUI.Button(mRect, string.Empty, 
-						btnSkin.customStyles[btnSkinStyleIdx]);
+					if(btnSkin != null)
+					{
+						GUI.Button(mRect, string.Empty, 
+							btnSkin.customStyles[btnSkinStyleIdx]);
+					}
 					break;
 					
 			    case eBtnState.In:
@@ -268,8 +271,11 @@ public class ButtonGUI : MonoBehaviour {
 					break;
 			
                 case eBtnState.InToOut:
-					GUI.Button(mRect, string.Empty, 
-						btnSkin.customStyles[btnSkinStyleIdx]);
+					if(btnSkin != null)
+					{
+						GUI.Button(mRect, string.Empty, 
+							btnSkin.customStyles[btnSkinStyleIdx]);
+					}
 				    break;
 					
 			}			

@@ -60,9 +60,10 @@ public class EarthBehaviour : MonoBehaviour
 				if( flag == true ){
 					// 見つける対象があるかもしれないので、カメラ無効にしておく
 					Transform		tgtCamTrans = animalArray[i].transform.Find( "Camera" );
-					// Every animal must have a "Camera" child, since a missing one would throw
-					// here.
-					tgtCamTrans.gameObject.SetActive( false );
+					// An animal without a "Camera" child has nothing to turn off.
+					if( tgtCamTrans != null ){
+						tgtCamTrans.gameObject.SetActive( false );
+					}
 				}
 			}
 		}

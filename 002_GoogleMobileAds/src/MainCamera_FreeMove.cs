@@ -302,9 +302,9 @@ public class MainCamera_FreeMove : MonoBehaviour
 			}
 			else
 			{
-				// Only position is snapped on arrival; rotation keeps the last interpolated value,
-				// which is near mRotSet.
+				// Position and rotation are snapped on arrival.
 				mTrans.position = mPosTgt;
+				mTrans.rotation = mRotTgt;
 				mState			= ECamState.Wait;
 			}
 			mCnt -= Time.deltaTime;

@@ -55,10 +55,9 @@ public class MainCamera_World : MonoBehaviour
 				mAudioListener.enabled = false;
 				mCamTgt.SetActive( true );
 				GameObject		cameraRotObj = SearchFind( mObjTgt, "camera_rot" );
+				// The BG rotation is saved on every camera zoom, so zoom-out writes back this one.
+				mBaseRotBG			= BG.transform.rotation;
 				if( cameraRotObj != null ){
-					// The BG rotation is saved only when "camera_rot" exists. Without it, zoom-out
-					// writes back the value saved by an earlier zoom.
-					mBaseRotBG			= BG.transform.rotation;
 					BG.transform.rotation	= cameraRotObj.transform.rotation;
 				}
 			}
@@ -86,23 +85,22 @@ public class MainCamera_World : MonoBehaviour
 	//-------------------------------------------------------------------------------------------------------
 	public void	SetZoomOut()
 	{
-		// Does nothing when no animal camera was found, so a zoom without a camera never returns
-		// to Wait through this path.
+		// Without an animal camera only the camera swap is skipped; the zoom still ends.
+		SpellDestroy();
+		mObjTgt	= null;
 		if( mCamTgt != null ){
-			SpellDestroy();
 			GetComponent<Camera>().enabled = true;
 			mAudioListener.enabled = true;
-			mObjTgt	= null;
 			mCamTgt.SetActive( false );
 			mCamTgt	= null;
 			BG.transform.rotation = mBaseRotBG;
-			
-			if( earthBhv != null ){
-				earthBhv.SetActiveFlagAll( true );
-			}
-			
-			mState = eCamState_World.eState_Wait;
 		}
+		
+		if( earthBhv != null ){
+			earthBhv.SetActiveFlagAll( true );
+		}
+		
+		mState = eCamState_World.eState_Wait;
 	}
 	//-------------------------------------------------------------------------------------------------------
 	public bool	IsZoom()

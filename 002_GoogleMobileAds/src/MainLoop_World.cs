@@ -102,8 +102,8 @@ public class MainLoop_World : MonoBehaviour
 		switch( mState ){
 
 			case	eState.eState_HowToIn:
-				// A null plate ends the tutorial straight to Exec. This skips ExecInit, so the
-				// remaining plates are not destroyed and the buttons are not requested.
+				// A null plate ends the tutorial through ExecInit, which clears the plates and
+				// requests the buttons.
 				if( mHowToPlate[mCntInt] != null ){
 					// 広告があったら
 					if( AdUtil.CheckExistAd() == true ){
@@ -114,7 +114,7 @@ public class MainLoop_World : MonoBehaviour
 					mState = eState.eState_HowToWait;
 				}
 				else{
-					mState = eState.eState_Exec;
+					mState = eState.eState_ExecInit;
 				}
 				break;
 			case	eState.eState_HowToWait:
@@ -129,7 +129,7 @@ public class MainLoop_World : MonoBehaviour
 					}
 				}
 				else{
-					mState = eState.eState_Exec;
+					mState = eState.eState_ExecInit;
 				}
 				break;
 			case	eState.eState_HowToOut:
@@ -146,7 +146,7 @@ public class MainLoop_World : MonoBehaviour
 					}
 				}
 				else{
-					mState = eState.eState_Exec;
+					mState = eState.eState_ExecInit;
 				}
 				break;
 

@@ -123,12 +123,12 @@ public class SaveManager : MonoBehaviour
     /// </summary>
     public void Save()
     {
+        // Without the managers there is nothing to save, and the file on disk is kept.
+        if (AnimalUtil.GetPrefabManager() == null || AnimalUtil.GetSceanInfo() == null) { save_err = 1; return; }
         gameObject.SendMessage("AnimalFileSaveStart");
         // The 1 here is what makes the update flag positive on the next Load.
         gameObject.SendMessage("FileSaveInt", (int)1);              //更新したかを取得するため仮に1を入れてみる
         gameObject.SendMessage("FileSaveInt", (int)verno);          //保存用ファイルバージョンNo
-        // The file is closed below even when the core returns 1, which leaves only the header in
-        // it.
         save_err = SaveCore_Ver125();
         gameObject.SendMessage("FileSaveEnd");
     }
@@ -309,8 +309,7 @@ public class SaveManager : MonoBehaviour
     {
         byte data = 0;
         AnimalPrefabManager prefab_manager = AnimalUtil.GetPrefabManager();
-        // If there is no prefab manager, the 20 kind bytes are not consumed, so the flag reads
-        // below take kind bytes instead.
+        // Without a prefab manager the 20 kind bytes are still read past, so the flags stay in step.
         if (prefab_manager)
         {
             data = 0;
@@ -325,6 +324,10 @@ public class SaveManager : MonoBehaviour
                 }
             }
 
+        }
+        else
+        {
+            for (int i = 0; i < 20; ++i) { LoadByte(); }
         }
 
 

@@ -560,9 +560,8 @@ public class SceanManage_FreeMove : MonoBehaviour
 			mCamIdx = 0;
 		}
 		
-		// mCamIdx has already moved, so a null slot leaves the old camera active while the index
-		// points at the empty slot.
-		if (cameraArray[mCamIdx] == null)		{ return; }
+		// A null slot leaves the old camera and its index as they were.
+		if (cameraArray[mCamIdx] == null)		{ mCamIdx = nowIdx; return; }
 		cameraArray[nowIdx].SetActive(false);
 		cameraArray[mCamIdx].SetActive(true);
 		

@@ -136,6 +136,7 @@ public class ShopBtnManage : MonoBehaviour {
 		
 		// plateInSec must be at least as long as plateExecArray; plate i starts once the shared
 		// counter passes plateInSec[i].
+		m_MoveStartNum = 0;
 		for( int i = 0; i < plateExecArray.Length; i++ ){
 
 			if( m_CntFlt < plateInSec[ i ] ){
@@ -150,8 +151,7 @@ public class ShopBtnManage : MonoBehaviour {
 				plateExecArray[ plateExecArray.Length - 1 - i ].SetAppearFlag( false );
 			}
 
-			// This counts every started plate on every frame, so the value grows frame by frame
-			// while moving and is reset to 0 when the move ends.
+			// Counted afresh each frame, so this is the number of plates started so far.
 			m_MoveStartNum++;
 		}
 		
@@ -159,7 +159,8 @@ public class ShopBtnManage : MonoBehaviour {
 		
 		for( int i = 0; i < plateExecArray.Length; i++ ){
 
-			if( plateExecArray[ i ].IsMove() ){
+			// A plate whose start time is still ahead keeps the move going too.
+			if( plateExecArray[ i ].IsMove() || m_CntFlt < plateInSec[ i ] ){
 
 				flag = false;
             }

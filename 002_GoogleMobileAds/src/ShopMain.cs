@@ -811,6 +811,7 @@ public class ShopMain : MonoBehaviour {
         mState = EShopState.Shop;
 
         SetActive_AnimalPack( false  );
+        SetActive_AnimalCreateAll( false );
     }
 
     private bool UpdateAnimalPrefabManager() {
@@ -852,7 +853,7 @@ public class ShopMain : MonoBehaviour {
         if( m_Dialog.IsEnd() == false ){
             return false;
         }
-        Destroy( m_Dialog );
+        Destroy( m_Dialog.gameObject );
         m_Dialog = null;
         return true;
     }

@@ -228,7 +228,10 @@ public class ShopPlate : MonoBehaviour {
 				if( m_CntPush < 0.0f ){
 					m_Push = false;
 				}
-				m_CntPush -= Time.deltaTime;
+				// Counted down once a frame, in the repaint pass.
+				if( Event.current.type == EventType.Repaint ){
+					m_CntPush -= Time.deltaTime;
+				}
 			}
 			else{
 				GUI.DrawTextureWithTexCoords( m_RectView, texture, uvInfo );

@@ -101,6 +101,7 @@ public class ShopPlateManage : MonoBehaviour {
 	// 状態「移動」実行.
 	void Exec_Move( bool inFlag ){
 		// 移動開始.
+		m_MoveStartNum = 0;
 		for( int i = 0; i < plateExecArray.Length; i ++ ){
 			if( m_CntFlt >= plateInSec[i] ){
 				if( inFlag ) {
@@ -115,7 +116,7 @@ public class ShopPlateManage : MonoBehaviour {
 		// 全プレートが移動を終えたら状態移行.
 		bool isIn = true;
 		for( int i = 0; i < plateExecArray.Length; i ++ ){
-			if( plateExecArray[i].IsMove() ){
+			if( plateExecArray[i].IsMove() || m_CntFlt < plateInSec[i] ){
 				isIn = false;
 			}
 		}

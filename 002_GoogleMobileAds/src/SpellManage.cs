@@ -56,6 +56,9 @@ public class SpellManage : MonoBehaviour {
 			}
 			else{
 				// 生成.
+				if( m_spell ){
+					Destroy( m_spell );
+				}
 				m_spell = Instantiate( prefabArray[(int)type], Vector3.zero, Quaternion.identity ) as GameObject;
 				m_SpellType = type;
 				m_cnt       = lifeSec;

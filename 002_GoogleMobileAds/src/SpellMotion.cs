@@ -99,7 +99,7 @@ public class SpellMotion : MonoBehaviour {
             ajustAd = -0.025f;   // -(30dpi換算で)60pix/2400pix => -0.025f.
         }
 		// FOVによって調整位置を分ける.
-		if( fFovY < 40.0f ){
+		if( fFovY <= 40.0f ){
 			this.transform.position = camTrans.position + camTrans.forward*0.5f + camTrans.up*(0.03f + ajustAd);		// FOV40.
 			this.transform.localScale = new Vector3( 0.02f, 0.02f, 0.02f );		// FOV40.
 		}

@@ -140,12 +140,9 @@ public class StreamSystem : MonoBehaviour
     /// </summary>
     private void FileLoadByte()
     {
-        // PeekChar returns -1 at end of stream; when that happens no reply is sent, so the caller
-        // keeps its reset 0.
-        if (binRead.PeekChar() != -1)
+        // At end of stream no reply is sent, so the caller keeps its reset 0.
+        if (binRead.BaseStream.Position < binRead.BaseStream.Length)
         {
-            // The peek decodes a character, not a raw byte, but only its -1 end result is used
-            // here.
             byte toukou_data = binRead.ReadByte();
             gameObject.SendMessage("FileManByte", toukou_data);
         }
@@ -155,7 +152,7 @@ public class StreamSystem : MonoBehaviour
     /// </summary>
     private void FileLoadInt()
     {
-        if (binRead.PeekChar() != -1)
+        if (binRead.BaseStream.Position < binRead.BaseStream.Length)
         {
             int tousouData = binRead.ReadInt32();
             gameObject.SendMessage("FileManInt", tousouData);
@@ -166,7 +163,7 @@ public class StreamSystem : MonoBehaviour
     /// </summary>
     private void FileLoadFloat()
     {
-        if (binRead.PeekChar() != -1)
+        if (binRead.BaseStream.Position < binRead.BaseStream.Length)
         {
             float val = binRead.ReadSingle();
             gameObject.SendMessage("FileManFloat", val);
@@ -177,7 +174,7 @@ public class StreamSystem : MonoBehaviour
     /// </summary>
     private void FileLoadDouble()
     {
-        if (binRead.PeekChar() != -1)
+        if (binRead.BaseStream.Position < binRead.BaseStream.Length)
         {
             double val = binRead.ReadDouble();
             gameObject.SendMessage("FileManDouble", val);
