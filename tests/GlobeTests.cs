@@ -90,6 +90,29 @@ namespace Tests
 			Assert.Equal(AnimalDefine.eActMode.eAct_Wonder, zebra.GetMode());
 		}
 
+		[Fact]
+		public void A_zoom_ends_without_the_animal_camera_and_keeps_the_background_without_its_marker()
+		{
+			Globe();
+			AnimalBehaviourWorld zebra = Animals().First(a => a.name == "WorldZebra");
+			Object.Destroy(zebra.transform.Find("camera_rot").gameObject);
+			Transform bg = Engine.FindByName("BG").transform;
+			Quaternion home = bg.rotation;
+			Run("tap " + At(zebra), "wait 4.5");
+			Assert.Equal("MainCamera", Camera.allCameras[0].name);
+			Assert.Equal(home, bg.rotation);
+
+			AnimalBehaviourWorld elephant = Animals().First(a => a.name == "WorldElephant");
+			Object.Destroy(elephant.transform.Find("Camera").gameObject);
+			Run("tap " + At(elephant), "wait 0.5");
+			Assert.True(Find<MainCamera_World>().IsZoom());
+			Assert.Single(Animals());
+			Run("wait 4");
+			Assert.False(Find<MainCamera_World>().IsZoom());
+			Assert.Null(Find<SpellMotion>());
+			Assert.Equal(3, Animals().Length);
+		}
+
 		[Theory]
 		[InlineData("Back", "StartMenu_FreeMobile")]
 		[InlineData("Shop", "ShopMobile")]

@@ -96,6 +96,31 @@ namespace Tests
 			Assert.False(info.FantasyMtnFlag);
 		}
 
+		[Fact]
+		public void A_save_without_scene_info_keeps_the_file_and_a_high_last_byte_is_read()
+		{
+			Managers();
+			AnimalUtil.Unlock_AnimalPack(ShopDefine.eProductID.Lion);
+			Find<SceanInfo>().FantasyMtnFlag = true;
+			SaveUtil.Save();
+			UnityEngine.Object.Destroy(Find<SceanInfo>().gameObject);
+			Engine.Frame();
+			SaveUtil.Save();
+
+			Engine.Reset();
+			Managers();
+			SaveUtil.Load();
+			Assert.True(Find<SceanInfo>().FantasyMtnFlag);
+			Assert.Equal(3, EnabledCount());
+
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "en49t5hi97ho"), new byte[] { 0xC3 });
+			SaveManager save = Find<SaveManager>();
+			save.gameObject.SendMessage("AnimalFileLoadStart");
+			save.gameObject.SendMessage("FileLoadByte");
+			save.gameObject.SendMessage("FileLoadEnd");
+			Assert.Equal(0xC3, save.getbyte);
+		}
+
 		static void TrialManager()
 		{
 			Managers();

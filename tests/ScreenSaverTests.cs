@@ -99,6 +99,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void A_running_group_of_a_list_with_no_kinds_makes_nothing()
+		{
+			ScreenSaver();
+			Find<AnimalPrefabManager>().SetEnable(AnimalDefine.eKind.eAnimal_Parrot, false);
+			AnimalFactory f = Find<AnimalFactory>();
+			f.UpdateList();
+			Assert.False(f.CreateBird_SS_Run(new Vector3(0, 5, 20), Quaternion.identity, 0.5f));
+		}
+
+		[Fact]
 		public void Shop_is_hidden_once_everything_is_owned()
 		{
 			ScreenSaver(ShopDefine.eProductID.eProductID_AnimalAll);

@@ -105,7 +105,13 @@ namespace Tests
 			Run("wait 1.5");
 			Assert.True(PlatesIn() && !Zoomed());
 
-			// The owned viewer's sold-out view also ends with its preview time.
+			// The owned viewer's preview stops when its sold-out view is left, or when its time ends.
+			TapOn("ShopPlate6");
+			Run("wait 1");
+			Assert.NotNull(Find<AnimalBehaviour>());
+			TapOn("ShopSoldOut");
+			Run("wait 1.5");
+			Assert.True(PlatesIn() && Find<AnimalBehaviour>() == null);
 			TapOn("ShopPlate6");
 			Run("wait 29");
 			Assert.True(Drawn("ShopSoldOut") && Find<AnimalBehaviour>() != null);

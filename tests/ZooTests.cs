@@ -206,6 +206,53 @@ namespace Tests
 			Assert.True(Drawn("CameraRoll"));
 		}
 
+		[Fact]
+		public void The_factory_counts_an_animal_that_walks_and_stops_again_as_stopped()
+		{
+			Zoo();
+			AnimalFactory f = Find<AnimalFactory>();
+			f.CreateAnimal_Adjust((int)AnimalDefine.eKind.eAnimal_Zebra, new Vector3(0, 0, 5), Quaternion.identity);
+			int stopped = f.GetStopNum();
+			f.SendWalk();
+			f.SendStop();
+			Assert.Equal(stopped, f.GetStopNum());
+		}
+
+		[Fact]
+		public void A_motion_whose_clip_the_model_lacks_plays_nothing_and_a_new_spell_replaces_the_old()
+		{
+			Zoo();
+			AnimalMotion motion = Animals()[0].GetComponent<AnimalMotion>();
+			motion.animName_SP4 = "an013_xx";
+			motion.ChangeMotion(AnimalDefine.eMtnIdx.SP4, 0f);
+			Assert.False(motion.IsPlaying());
+
+			SpellManage spells = Find<SpellManage>();
+			spells.CreateSpell(AnimalDefine.eSpellType.eZebra);
+			Run("frames 1");
+			spells.CreateSpell(AnimalDefine.eSpellType.eElephant);
+			Run("frames 1");
+			Assert.Equal("SpellElephant(Clone)", Assert.Single(Object.FindObjectsOfType<SpellMotion>()).name);
+		}
+
+		[Fact]
+		public void A_runner_turns_towards_the_point_ahead_of_the_camera_on_its_left()
+		{
+			Zoo();
+			Run("wait 10.5");
+			Transform cam = Camera.allCameras[0].transform;
+			Vector3 target = cam.TransformPoint(25 * Vector3.forward - 10 * Vector3.up);
+			Find<AnimalFactory>().CreateAnimal_Adjust((int)AnimalDefine.eKind.eAnimal_Zebra, new Vector3(-20, 0, 0), Quaternion.identity);
+			Run("frames 2");
+			AnimalBehaviour runner = Animals().Last();
+			Vector3 to = target - runner.transform.position;
+			to.y = 0;
+			runner.SetRot(Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg + 60);
+			runner.ChangeMode(AnimalDefine.eActMode.eAct_Run);
+			Run("frames 8");
+			Assert.InRange(Vector3.Angle(runner.transform.forward, to), 50f, 59f);
+		}
+
 		[Theory]
 		[InlineData("Back", "StartMenu_FreeMobile")]
 		[InlineData("Shop", "ShopMobile")]
