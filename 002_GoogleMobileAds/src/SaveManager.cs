@@ -309,25 +309,16 @@ public class SaveManager : MonoBehaviour
     {
         byte data = 0;
         AnimalPrefabManager prefab_manager = AnimalUtil.GetPrefabManager();
-        // Without a prefab manager the 20 kind bytes are still read past, so the flags stay in step.
-        if (prefab_manager)
-        {
-            data = 0;
-            //これ以降のセーブ・ロード順序を間違えないこと 
+        //これ以降のセーブ・ロード順序を間違えないこと 
 
-            for (int i = 0; i< 20; ++i)
-            {
-                data = LoadByte();
-                // A 0 byte never disables a kind, it only skips it.
-                if (data == 1) {
-                    prefab_manager.SetEnable((AnimalDefine.eKind)i, true);
-                }
+        // The 20 kind bytes are read even without a prefab manager, so the flags stay in step.
+        for (int i = 0; i< 20; ++i)
+        {
+            data = LoadByte();
+            // A 0 byte never disables a kind, it only skips it.
+            if (data == 1 && prefab_manager) {
+                prefab_manager.SetEnable((AnimalDefine.eKind)i, true);
             }
-
-        }
-        else
-        {
-            for (int i = 0; i < 20; ++i) { LoadByte(); }
         }
 
 
