@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Job 23: the components that only scenes or prefabs hold, where the Player places them.
+	// The components that only scenes or prefabs hold, where the Player places them.
 	public class ComponentTests : TestBase
 	{
 		void Zoo()

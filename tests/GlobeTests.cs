@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Job 20: the globe, played from the Player's scenes.
+	// The globe, played from the Player's scenes.
 	public class GlobeTests : TestBase
 	{
 		void Globe(bool tutorial = false)

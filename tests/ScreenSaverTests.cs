@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Jobs 21-22: the screen saver, played from the Player's scenes (the viewer is owned).
+	// The screen saver, played from the Player's scenes (the viewer is owned).
 	public class ScreenSaverTests : TestBase
 	{
 		void ScreenSaver(params ShopDefine.eProductID[] owned)

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Job 15: the settings scene, played from the Player's scenes.
+	// The settings scene, played from the Player's scenes.
 	public class SettingTests : TestBase
 	{
 		// A resting plate's x: centred, 576 wide on the 1280 screen.

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Jobs 9-14: the shop, reached from the free start menu as a user does.
+	// The shop, reached from the free start menu as a user does.
 	public class ShopTests : TestBase
 	{
 		// The start menu loads the save and starts billing; settled, the fade-in is over.

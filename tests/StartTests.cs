@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Jobs 1-6: the logo and the start menus, played from the Player's scenes.
+	// The logo and the start menus, played from the Player's scenes.
 	public class StartTests : TestBase
 	{
 		void FreeMenu()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Jobs 16-19: the zoo, played from the Player's scenes.
+	// The zoo, played from the Player's scenes.
 	public class ZooTests : TestBase
 	{
 		void EnterZoo()
