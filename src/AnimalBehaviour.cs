@@ -37,7 +37,7 @@ public class AnimalBehaviour : MonoBehaviour
 	/// Chance per check of leaving the wait mode, indexed by [eWalkType, band of stopped-animal
 	/// count]. The seven columns map to the count bands tested in Update.
 	/// </summary>
-	private float[,]		mWalkRatioTbl = new float[3, 7];
+	private float[,]		mWalkRatioTbl = new float[(int)AnimalDefine.eWalkType.eType_Num, 7];
 	private AnimalDefine.eWalkType
 							mRatioIdx;				// 散歩個体の増減形態
 
@@ -248,7 +248,7 @@ public class AnimalBehaviour : MonoBehaviour
 			}
 		}
 
-		int num = 20;
+		int num = (int)AnimalDefine.eKind.eAnimal_Max;
 
 		// Only the first animal to start builds the shared run lists; later animals reuse them.
 		if( sListRun == null )

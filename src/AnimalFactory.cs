@@ -170,7 +170,7 @@ public class AnimalFactory : MonoBehaviour {
 	public GameObject CreateAnimalBase(int type,Vector3 pos,Quaternion quaRot,float scale)
 	{
 		GameObject tmp = null;
-		if(type>=0 && type<20)
+		if(type>=0 && type<(int)AnimalDefine.eKind.eAnimal_Max)
 		{
 			tmp = Instantiate(prefabManager.GetPrefab((AnimalDefine.eKind)type),pos,quaRot) as GameObject;
 			if(tmp)

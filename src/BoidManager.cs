@@ -28,12 +28,12 @@ public class BoidManager : MonoBehaviour {
 	void Start () {
 		// The tables hold 20 entries, one per animal kind index; Start expects a prefab with
 		// AnimalBehaviour for each kind 0 to 19.
-		INTERVAL	=	new float[20];
-		m_WaitTimer		=	new float[20];
-		m_SafariBoidTimer	=	new float[20];
+		INTERVAL	=	new float[(int)AnimalDefine.eKind.eAnimal_Max];
+		m_WaitTimer		=	new float[(int)AnimalDefine.eKind.eAnimal_Max];
+		m_SafariBoidTimer	=	new float[(int)AnimalDefine.eKind.eAnimal_Max];
 		
 		AnimalPrefabManager manager	=	AnimalUtil.GetPrefabManager();
-		for( int i=0; i<20; i++ ) {
+		for( int i=0; i<(int)AnimalDefine.eKind.eAnimal_Max; i++ ) {
 			GameObject		obj	=	manager.GetPrefab( (AnimalDefine.eKind)i );
 			AnimalBehaviour	ab	=	obj.GetComponent( "AnimalBehaviour" ) as AnimalBehaviour;
 			// Faster animals get a shorter interval, e.g. runSpd 4 gives about 10 s. The 0.01
@@ -46,7 +46,7 @@ public class BoidManager : MonoBehaviour {
 	
 	void FixedUpdate () {
 		//間隔をタイマーで作る
-		for( int i=0; i<20; i++ ) {
+		for( int i=0; i<(int)AnimalDefine.eKind.eAnimal_Max; i++ ) {
 			// The timer runs from +INTERVAL down to -INTERVAL, then resets, so steering towards
 			// the camera is on for half of each cycle.
 			m_WaitTimer[i]	-=	Time.deltaTime;
@@ -458,7 +458,7 @@ public class BoidManager : MonoBehaviour {
 			25*Vector3.forward-10*Vector3.up
 			);
 		
-		for( int i=0; i<20; ++i )
+		for( int i=0; i<(int)AnimalDefine.eKind.eAnimal_Max; ++i )
 		{
 			if( !m_IsSafariViewer )
 			{

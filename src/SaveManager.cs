@@ -249,7 +249,7 @@ public class SaveManager : MonoBehaviour
 
         // Twenty bytes, one per kind index 0..19, written 1 or 0; LoadCore reads exactly the same
         // count.
-        for (int i=0; i<20; i++){
+        for (int i=0; i<(int)AnimalDefine.eKind.eAnimal_Max; i++){
             if (prefab_manager.IsEnable((AnimalDefine.eKind)i)){
                 data = 1;
             } else {
@@ -312,7 +312,7 @@ public class SaveManager : MonoBehaviour
         //これ以降のセーブ・ロード順序を間違えないこと 
 
         // The 20 kind bytes are read even without a prefab manager, so the flags stay in step.
-        for (int i = 0; i< 20; ++i)
+        for (int i = 0; i< (int)AnimalDefine.eKind.eAnimal_Max; ++i)
         {
             data = LoadByte();
             // A 0 byte never disables a kind, it only skips it.
