@@ -246,9 +246,9 @@ public class AnimalFactory : MonoBehaviour {
 					float rTmp = radiusArray[j];
 					radiusArray[j] = radiusArray[j+1];
 					radiusArray[j+1] = rTmp;
-					int k = (int)kindArray[j];
+					AnimalDefine.eKind kTmp = kindArray[j];
 					kindArray[j] = kindArray[j+1];
-					kindArray[j+1] = (AnimalDefine.eKind)k;
+					kindArray[j+1] = kTmp;
 					bSort = true;
 				}
 			}
@@ -550,11 +550,8 @@ public class AnimalFactory : MonoBehaviour {
 
 			if(mBoidManager != null)
 			{
-				// declare local variables
-				float newtime = 10.0f;
-				
 				// The boid timer is indexed by kind number, not by list position.
-				mBoidManager.m_SafariBoidTimer[createKindIdx] = newtime;
+				mBoidManager.m_SafariBoidTimer[createKindIdx] = 10.0f;
 			}
 
 			return true;

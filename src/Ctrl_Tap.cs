@@ -599,9 +599,7 @@ public class Ctrl_Tap : MonoBehaviour {
 			// spawn and drag math use it.
 			if( Physics.Raycast( mRay, out mHit, 100.0f ) == true )
 			{
-				GameObject	gmTmp = mHit.collider.gameObject;
-
-				return gmTmp;
+				return mHit.collider.gameObject;
 			}
 		}
 

@@ -65,9 +65,7 @@ public class MouseInput : MonoBehaviour {
 
 	public Vector2 GetMouseDownPos()
 	{
-		Vector2 ret = mPosLastDown;
-		
-		return ret;
+		return mPosLastDown;
 	}
 	
 	public Vector2 GetMouseDownScreenPos()

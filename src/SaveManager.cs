@@ -127,8 +127,8 @@ public class SaveManager : MonoBehaviour
         if (AnimalUtil.GetPrefabManager() == null || AnimalUtil.GetSceanInfo() == null) { save_err = 1; return; }
         gameObject.SendMessage("AnimalFileSaveStart");
         // The 1 here is what makes the update flag positive on the next Load.
-        gameObject.SendMessage("FileSaveInt", (int)1);              //更新したかを取得するため仮に1を入れてみる
-        gameObject.SendMessage("FileSaveInt", (int)verno);          //保存用ファイルバージョンNo
+        gameObject.SendMessage("FileSaveInt", 1);                   //更新したかを取得するため仮に1を入れてみる
+        gameObject.SendMessage("FileSaveInt", verno);               //保存用ファイルバージョンNo
         save_err = SaveCore_Ver125();
         gameObject.SendMessage("FileSaveEnd");
     }

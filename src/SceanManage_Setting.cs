@@ -110,7 +110,7 @@ public class SceanManage_Setting : MonoBehaviour {
 				// conversion to float.
 				float size = Screen.height / div;
 
-				pos_y = (float)( - Screen.height * 0.5f + size * ( i * 2 + 1 ) );
+				pos_y = - Screen.height * 0.5f + size * ( i * 2 + 1 );
 			}
 			else{
 				
@@ -120,7 +120,7 @@ public class SceanManage_Setting : MonoBehaviour {
 				
 				float size = Screen.height / div;
 				
-				pos_y = (float)( - Screen.height * 0.5f + size * ( i + 1 ) );
+				pos_y = - Screen.height * 0.5f + size * ( i + 1 );
 			}
 
 			if( AdUtil.CheckExistAd() ){

@@ -386,9 +386,7 @@ public class SettingPlate : MonoBehaviour {
 		m_RectBtn_CheckPush.x = m_RectBtn.x + m_RectPlate.x + m_PosXSet;
 		m_RectBtn_CheckPush.y = m_RectBtn.y + m_RectPlate.y + m_PosY;
 		
-		bool ret = m_RectBtn_CheckPush.Contains( mouse_pos );
-		
-		return ret;
+		return m_RectBtn_CheckPush.Contains( mouse_pos );
 	}
 	
 	private Vector2 GetMousePos(){

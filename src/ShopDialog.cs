@@ -158,10 +158,8 @@ public class ShopDialog
 		int idx = System.Convert.ToInt32( type );
 		if( Application.systemLanguage == SystemLanguage.Japanese )
 		{
-			string ret = g_Text_JP[idx];
-			return ret;
+			return g_Text_JP[idx];
 		}
-		string ret2 = g_Text_EN[idx];
-		return ret2;
+		return g_Text_EN[idx];
 	}
 }

@@ -38,8 +38,7 @@ public class StreamSystem : MonoBehaviour
 
         // Both load and save use this same fixed file name under persistentDataPath.
         string path = CreateFilePath("en49t5hi97ho");
-        Boolean result = FileLoadStart(path);
-        return result;
+        return FileLoadStart(path);
 
     }
     /// <summary>
@@ -54,8 +53,7 @@ public class StreamSystem : MonoBehaviour
             return true;
 
         string path = CreateFilePath("en49t5hi97ho");
-        Boolean result = FileSaveStart(path);
-        return result;
+        return FileSaveStart(path);
 
     }
     /// <summary>
@@ -189,8 +187,7 @@ public class StreamSystem : MonoBehaviour
     private BinaryReader FileLoad(string filename)
     {
         // FileMode.Open throws when the file is absent, rather than returning null.
-        BinaryReader tmp = new BinaryReader(File.Open(filename, FileMode.Open));
-        return tmp;
+        return new BinaryReader(File.Open(filename, FileMode.Open));
     }
 
     /// <summary>
@@ -201,8 +198,7 @@ public class StreamSystem : MonoBehaviour
     private BinaryWriter FileSave(string filename)
     {
         // FileMode.Create truncates, so each save fully replaces the previous file.
-        BinaryWriter tmp2 = new BinaryWriter(File.Open(filename, FileMode.Create));
-        return tmp2;
+        return new BinaryWriter(File.Open(filename, FileMode.Create));
     }
     /// <summary>
     /// ファイルパスのパスを決める（サンドボックスの位置）
@@ -211,8 +207,7 @@ public class StreamSystem : MonoBehaviour
     /// <returns>ファイルパス</returns>
     private string CreateFilePath(string fileName)
     {
-        string path = Application.persistentDataPath + "/" + fileName;
-        return path;
+        return Application.persistentDataPath + "/" + fileName;
     }
     #endregion
 
