@@ -53,7 +53,7 @@ public class Ctrl_Tap : MonoBehaviour {
 	private int	mCamRot_State = 0;
 	private float mCamRot_Cnt = 0.0f;
 
-	private int		mCntInt = 0;
+	private int		mHowToIdx = 0;
 
 	private	bool	mDragMove = false;
 
@@ -117,7 +117,7 @@ public class Ctrl_Tap : MonoBehaviour {
 						if( sceanInfo_get.CheckFirstSceanIn() == true && sceanInfo_get.TutorialFlag == true )
 						{
 							mState = eState.HowToIn;
-							mCntInt = 0;
+							mHowToIdx = 0;
 						}
 					}
 				}
@@ -127,12 +127,12 @@ public class Ctrl_Tap : MonoBehaviour {
 			case eState.HowToIn:
 				// A null entry in the panel array ends the tutorial at once and jumps to Exec,
 				// which skips ExecInit and leaves SetStart uncalled.
-				if( mHowToPlate[ mCntInt ] ){
+				if( mHowToPlate[ mHowToIdx ] ){
 					if( AdUtil.CheckExistAd() == true ){
-						mHowToPlate[ mCntInt ].SetAdCorrect();
+						mHowToPlate[ mHowToIdx ].SetAdCorrect();
 					}
 
-					mHowToPlate[ mCntInt ].SetAppearFlag( true );
+					mHowToPlate[ mHowToIdx ].SetAppearFlag( true );
 					mState = eState.HowToWait;
 				} else {
 					mState = eState.Exec;
@@ -143,13 +143,13 @@ public class Ctrl_Tap : MonoBehaviour {
 
 			// 遊び方表示待機.
 			case eState.HowToWait:
-				if( mHowToPlate[ mCntInt ] )
+				if( mHowToPlate[ mHowToIdx ] )
 				{
 					// A click is taken only once the panel has stopped moving, so taps during its
 					// slide are ignored.
-					if( mHowToPlate[ mCntInt ].CheckMove() == false ){
+					if( mHowToPlate[ mHowToIdx ].CheckMove() == false ){
 						if( Input.GetMouseButtonDown(0) == true ){
-							mHowToPlate[ mCntInt ].SetAppearFlag( false );
+							mHowToPlate[ mHowToIdx ].SetAppearFlag( false );
 							mState = eState.HowToOut;
 						}
 					}
@@ -162,12 +162,12 @@ public class Ctrl_Tap : MonoBehaviour {
 
 			// 遊び方表示終了.
 			case eState.HowToOut:
-				if( mHowToPlate[ mCntInt ] )
+				if( mHowToPlate[ mHowToIdx ] )
 				{
-					if( mHowToPlate[ mCntInt ].CheckMove() == false ){
-						++mCntInt;
+					if( mHowToPlate[ mHowToIdx ].CheckMove() == false ){
+						++mHowToIdx;
 						// After the last panel has finished sliding out, the normal setup runs.
-						if( mCntInt >= mHowToPlate.Length ){
+						if( mHowToIdx >= mHowToPlate.Length ){
 							mState = eState.ExecInit;
 						} else {
 							mState = eState.HowToIn;

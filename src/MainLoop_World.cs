@@ -44,7 +44,7 @@ public class MainLoop_World : MonoBehaviour
 	}
 	private eState						mState			= eState.eState_HowToIn;
 	private	float						mCnt			= 0;
-	private	int							mCntInt			= 0;
+	private	int							mHowToIdx			= 0;
 	private	bool						mWaitFlag		= true;
 
 	private PlateGUI[]					mHowToPlate		= null;
@@ -75,7 +75,7 @@ public class MainLoop_World : MonoBehaviour
 				if( scInfo.CheckFirstSceanIn() == true &&
 					scInfo.TutorialFlag == true ){
 					mState	= eState.eState_HowToIn;
-					mCntInt	= 0;
+					mHowToIdx	= 0;
 				}
 			}
 		}
@@ -104,13 +104,13 @@ public class MainLoop_World : MonoBehaviour
 			case	eState.eState_HowToIn:
 				// A null plate ends the tutorial through ExecInit, which clears the plates and
 				// requests the buttons.
-				if( mHowToPlate[mCntInt] != null ){
+				if( mHowToPlate[mHowToIdx] != null ){
 					// 広告があったら
 					if( AdUtil.CheckExistAd() == true ){
-						mHowToPlate[mCntInt].SetAdCorrect();
+						mHowToPlate[mHowToIdx].SetAdCorrect();
 					}
 					// 出現開始
-					mHowToPlate[mCntInt].SetAppearFlag(true);
+					mHowToPlate[mHowToIdx].SetAppearFlag(true);
 					mState = eState.eState_HowToWait;
 				}
 				else{
@@ -118,12 +118,12 @@ public class MainLoop_World : MonoBehaviour
 				}
 				break;
 			case	eState.eState_HowToWait:
-				if( mHowToPlate[mCntInt] != null ){
+				if( mHowToPlate[mHowToIdx] != null ){
 					// 出現中は動いていない
-					if( mHowToPlate[mCntInt].CheckMove() == false ){
+					if( mHowToPlate[mHowToIdx].CheckMove() == false ){
 						// 出現終了
 						if( Input.GetMouseButtonDown(0) == true ){
-							mHowToPlate[mCntInt].SetAppearFlag(false);
+							mHowToPlate[mHowToIdx].SetAppearFlag(false);
 							mState = eState.eState_HowToOut;
 						}
 					}
@@ -133,11 +133,11 @@ public class MainLoop_World : MonoBehaviour
 				}
 				break;
 			case	eState.eState_HowToOut:
-				if( mHowToPlate[mCntInt] != null ){
+				if( mHowToPlate[mHowToIdx] != null ){
 					// 終了中は動いていい
-					if( mHowToPlate[mCntInt].CheckMove() == false ){
-						mCntInt++;
-						if( mCntInt >= mHowToPlate.Length ){
+					if( mHowToPlate[mHowToIdx].CheckMove() == false ){
+						mHowToIdx++;
+						if( mHowToIdx >= mHowToPlate.Length ){
 							mState = eState.eState_ExecInit;
 						}
 						else{

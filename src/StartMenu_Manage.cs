@@ -16,70 +16,70 @@ public class StartMenu_Manage : MonoBehaviour {
     void Start() {
         float height = Screen.height * 0.1f;
         Vector2 v = Vector2.zero;
-		float beightness = Screen.height * 0.33f;
+		float bheight = Screen.height * 0.33f;
 		float inter = 20;
-		float bwidth = beightness * 1.3f;
+		float bwidth = bheight * 1.3f;
 
 		{
 			Vector2 BtnZ_v = v;
 			BtnZ_v.y = Screen.height - (height + bwidth * 0.5f);
-			v.y = Screen.height - (height + beightness * 0.5f);
+			v.y = Screen.height - (height + bheight * 0.5f);
 			Vector2 BtnW_v = v;
 			Vector2 BtnE_v = v;
 
 			if (btnZoo)
 			{
 				BtnZ_v = v;
-				BtnZ_v.x = Screen.width * 0.5f - (inter + beightness);	// +-
+				BtnZ_v.x = Screen.width * 0.5f - (inter + bheight);	// +-
 				// Zoo is drawn 1.3 times larger, so lowering its centre by half the extra size
 				// keeps its bottom edge level with the other two. At 640 px height the buttons are
 				// about 211 and 275, so it drops about 32.
-				BtnZ_v.y -= (bwidth - beightness) * 0.5f;
+				BtnZ_v.y -= (bwidth - bheight) * 0.5f;
 				btnZoo.Init(BtnZ_v, bwidth, new System.Action(PushBtn_Zoo));
 			}
 			if (btnExtra)
 			{
-				BtnE_v.x = Screen.width * 0.5f + (inter + beightness);
-				btnExtra.Init(BtnE_v, beightness, new System.Action(PushBtn_Extra));
+				BtnE_v.x = Screen.width * 0.5f + (inter + bheight);
+				btnExtra.Init(BtnE_v, bheight, new System.Action(PushBtn_Extra));
 			}
 			if (btnWorld)
 			{
 				// Centres World between the Zoo and Extra centres, nudged right by a quarter Zoo
 				// width and left by a quarter small width. If Extra is absent, BtnE_v.x is still 0
 				// and World slides left.
-				BtnW_v.x = (BtnE_v.x + BtnZ_v.x + bwidth * 0.5f) * 0.5f - beightness * 0.25f;
-				btnWorld.Init(BtnW_v, beightness, new System.Action(PushBtn_World));
+				BtnW_v.x = (BtnE_v.x + BtnZ_v.x + bwidth * 0.5f) * 0.5f - bheight * 0.25f;
+				btnWorld.Init(BtnW_v, bheight, new System.Action(PushBtn_World));
 			}
 		}
 		{
 			// Small icons scale from 50 px at a 320 px screen height, so a 640 px screen gives 100
 			// px icons laid out right to left.
-			beightness = 50 * (Screen.height / 320f);
-			v.y = 0 + (beightness * 0.5f);
-			v.x = Screen.width - (beightness * 0.5f);
+			bheight = 50 * (Screen.height / 320f);
+			v.y = 0 + (bheight * 0.5f);
+			v.x = Screen.width - (bheight * 0.5f);
 
 			if (btnMore)
 			{
-				btnMore.Init(v, beightness, new System.Action(PushBtn_More));
+				btnMore.Init(v, bheight, new System.Action(PushBtn_More));
 			}
 			if (btnMoreFirst)
 			{
-				btnMoreFirst.Init(v, beightness, new System.Action(PushBtn_MoreFirst));
+				btnMoreFirst.Init(v, bheight, new System.Action(PushBtn_MoreFirst));
 			}
 			// More and MoreFirst share one slot because only one of them is ever shown, depending
 			// on mServiceOn.
 			if (btnMore || btnMoreFirst)
 			{
-				v.x -= (beightness);
+				v.x -= (bheight);
 			}
 			if (btnSetting)
 			{
-				btnSetting.Init(v, beightness, new System.Action(PushBtn_Setting));
+				btnSetting.Init(v, bheight, new System.Action(PushBtn_Setting));
 			}
 			if (btnSafari)
 			{
-				v.x -= (beightness);
-				btnSafari.Init(v, beightness, new System.Action(PushBtn_Safari));
+				v.x -= (bheight);
+				btnSafari.Init(v, bheight, new System.Action(PushBtn_Safari));
 			}
 		}
 	}

@@ -167,40 +167,40 @@ public class StartMenu_Manage_Free : MonoBehaviour
     {
 		float height = Screen.height * 0.1f;
 		Vector2 v = Vector2.zero;
-		float beightness = Screen.height * 0.33f;
+		float bheight = Screen.height * 0.33f;
 		float inter = 20;
-		float bwidth = beightness * 1.3f;
+		float bwidth = bheight * 1.3f;
 
 		{
 			Vector2 BtnZ_v = v;
 			BtnZ_v.y = Screen.height - (height + bwidth * 0.5f);
-			v.y = Screen.height - (height + beightness * 0.5f);
+			v.y = Screen.height - (height + bheight * 0.5f);
 			Vector2 BtnW_v = v;
 			Vector2 BtnS_v = v;
 
 			if (btnZoo)
 			{
 				BtnZ_v = v;
-				BtnZ_v.x = Screen.width * 0.5f - (inter + beightness);	// +-
-				BtnZ_v.y -= (bwidth - beightness) * 0.5f;
+				BtnZ_v.x = Screen.width * 0.5f - (inter + bheight);	// +-
+				BtnZ_v.y -= (bwidth - bheight) * 0.5f;
 				btnZoo.Init(BtnZ_v, bwidth, new System.Action(PushBtn_Zoo));
 			}
 			if (btnShop)
 			{
-				BtnS_v.x = Screen.width * 0.5f + (inter + beightness);
-				btnShop.Init(BtnS_v, beightness, new System.Action(PushBtn_Shop));
+				BtnS_v.x = Screen.width * 0.5f + (inter + bheight);
+				btnShop.Init(BtnS_v, bheight, new System.Action(PushBtn_Shop));
 			}
 			if (btnWorld)
 			{
 				// With btnShop missing, BtnS_v.x remains 0, which moves World toward the left
 				// edge.
-				BtnW_v.x = (BtnS_v.x + BtnZ_v.x + bwidth * 0.5f) * 0.5f - beightness * 0.25f;
-				btnWorld.Init(BtnW_v, beightness, new System.Action(PushBtn_World));
+				BtnW_v.x = (BtnS_v.x + BtnZ_v.x + bwidth * 0.5f) * 0.5f - bheight * 0.25f;
+				btnWorld.Init(BtnW_v, bheight, new System.Action(PushBtn_World));
 			}
 		}
 		{
-			beightness = 50 * (Screen.height / 320f);
-			v.y = 0 + (beightness * 0.5f) + upperCorrect;
+			bheight = 50 * (Screen.height / 320f);
+			v.y = 0 + (bheight * 0.5f) + upperCorrect;
 
 			float fw = (float)Screen.width;
 			float fh = (float)Screen.height;
@@ -210,40 +210,40 @@ public class StartMenu_Manage_Free : MonoBehaviour
 			// leftward.
 			float ratioThreshold = 0.66f;
 
-			v.x = Screen.width - (beightness * 0.5f);
+			v.x = Screen.width - (bheight * 0.5f);
 			// The More slot is reserved only when both variants are assigned; otherwise the next
 			// icon takes the corner.
 			if (btnMore && btnMoreFirst)
 			{
-				btnMore.Init(v, beightness, new System.Action(PushBtn_More));
-				btnMoreFirst.Init(v, beightness, new System.Action(PushBtn_MoreFirst));
+				btnMore.Init(v, bheight, new System.Action(PushBtn_More));
+				btnMoreFirst.Init(v, bheight, new System.Action(PushBtn_MoreFirst));
 				if (ratio > ratioThreshold)
 				{
-					v.y += (beightness);
+					v.y += (bheight);
 				}
 				else
 				{
-					v.x -= (beightness);
+					v.x -= (bheight);
 				}
 			}
 			// The screen-saver viewer icon exists only after buying it, and it takes the next
 			// slot.
 			if (ShopUtil.CheckBought_SafariViewer() && btnSV)
 			{
-				btnSV.Init(v, beightness, new System.Action(PushBtn_Extra));
+				btnSV.Init(v, bheight, new System.Action(PushBtn_Extra));
 
 				if (ratio > ratioThreshold)
 				{
-					v.y += (beightness);
+					v.y += (bheight);
 				}
 				else
 				{
-					v.x -= (beightness);
+					v.x -= (bheight);
 				}
 			}
 			if (btnSetting)
 			{
-				btnSetting.Init(v, beightness, new System.Action(PushBtn_Setting));
+				btnSetting.Init(v, bheight, new System.Action(PushBtn_Setting));
 			}
 			if (btnSafari)
 			{
@@ -251,13 +251,13 @@ public class StartMenu_Manage_Free : MonoBehaviour
 				// so the two never overlap.
 				if (ratio > ratioThreshold)
 				{
-					v.y += (beightness);
+					v.y += (bheight);
 				}
 				else
 				{
-					v.x -= (beightness);
+					v.x -= (bheight);
 				}
-				btnSafari.Init(v, beightness, new System.Action(PushBtn_Safari));
+				btnSafari.Init(v, bheight, new System.Action(PushBtn_Safari));
 			}
 		}
 	}
