@@ -97,7 +97,7 @@ public class BoidManager : MonoBehaviour {
 		ArrayList	list	=	AnimalBehaviour.sList;
 		int			cnt		=	list.Count;
 		
-		bool		IsWaiter	=	false;	//歩き操作かどうか
+		bool		IsWalker	=	false;	//歩き操作かどうか
 		bool		IsOperated	=	false;	//操作しているかどうか
 		float		ctrlAngle	=	0;		//操作中の向き
 		Vector3		ctrlPos		=	Vector3.zero;
@@ -116,9 +116,9 @@ public class BoidManager : MonoBehaviour {
 					if( thisMode != AnimalDefine.eActMode.eAct_Run )
 					{
 						if( thisMode == AnimalDefine.eActMode.eAct_Wait ) {
-							IsWaiter	=	false;
+							IsWalker	=	false;
 						}else {
-							IsWaiter	=	true;
+							IsWalker	=	true;
 						}
 					}else {
 						IsOperated	=	true;
@@ -174,10 +174,10 @@ public class BoidManager : MonoBehaviour {
 				
 				//自身の周囲のみ計算する
 				Vector3 targetDir = targetPos - thisPos;
-				float sqrtDis     = targetDir.sqrMagnitude;
+				float sqrDis      = targetDir.sqrMagnitude;
 				// Squared distance is compared with the squared radius, e.g. range 5 and radius 2
 				// allows up to 10 units.
-				if( m_Range*thisRadius*m_Range*thisRadius < sqrtDis )
+				if( m_Range*thisRadius*m_Range*thisRadius < sqrDis )
 				{
 					continue;
 				}
@@ -185,7 +185,7 @@ public class BoidManager : MonoBehaviour {
 				bool isChange	=	false;
 				// A nearby running animal drags its neighbour into running, or into walking while
 				// the steered animal walks.
-				if( !IsWaiter )
+				if( !IsWalker )
 				{
 					if(
 						thisMode == AnimalDefine.eActMode.eAct_Run &&
@@ -240,7 +240,7 @@ public class BoidManager : MonoBehaviour {
 					m_Range	*=	RANGE_DEC_RATIO;
 				}
 				
-				if( !IsWaiter )
+				if( !IsWalker )
 				{
 					if( thisMode != targetMode )
 					{
@@ -298,7 +298,7 @@ public class BoidManager : MonoBehaviour {
 				
 				
 				//コントロール中なら補正減
-				if( IsWaiter )
+				if( IsWalker )
 				{
 					float	ctrlRatio	= 1.5f;
 					
@@ -339,7 +339,7 @@ public class BoidManager : MonoBehaviour {
 				
 				
 				float	CalcRatio	=	0.01f;
-				if( IsWaiter ) {
+				if( IsWalker ) {
 					if( thisMode == AnimalDefine.eActMode.eAct_Follow || targetMode == AnimalDefine.eActMode.eAct_Follow )
 						CalcRatio	=	0.05f;
 					else
@@ -368,7 +368,7 @@ public class BoidManager : MonoBehaviour {
 				//追従と通常判定が違う
 				if( !change )
 				{
-					if( IsWaiter )
+					if( IsWalker )
 					{
 						change	=	( thisMode != AnimalDefine.eActMode.eAct_Follow );
 					}else
@@ -414,7 +414,7 @@ public class BoidManager : MonoBehaviour {
 				
 				if( !change )
 				{
-					if( IsWaiter )
+					if( IsWalker )
 					{
 						change	=	( targetMode != AnimalDefine.eActMode.eAct_Follow );
 					}else
@@ -485,8 +485,8 @@ public class BoidManager : MonoBehaviour {
 					continue;
 				
 				Vector3	targetDir	= pos - abPos;
-				float	sqrtDis		= targetDir.sqrMagnitude;
-				float	val			= sqrtDis/(sqrtDis+dis);
+				float	sqrDis		= targetDir.sqrMagnitude;
+				float	val			= sqrDis/(sqrDis+dis);
 				targetDir.y			= obj.forward.y;
 				float	thisAngle	= obj.localEulerAngles.y;
 				

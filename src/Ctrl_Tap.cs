@@ -409,7 +409,7 @@ public class Ctrl_Tap : MonoBehaviour {
 
 								SpellInfo	spellTmp = AnimalUtil.SearchComponent( mMatchObject, "SpellInfo" ) as SpellInfo;
 
-								int	check0 = (int)spellTmp.type;
+								int	typeHeld = (int)spellTmp.type;
 
 								float	range = 5.0f;
 								// Every animal within 5 units of the held one that has the same
@@ -426,9 +426,9 @@ public class Ctrl_Tap : MonoBehaviour {
 									}
 
 									SpellInfo	spellTmp2 = AnimalUtil.SearchComponent( gmTmp, "SpellInfo" ) as SpellInfo;
-									int	check1 = (int)spellTmp2.type;
+									int	typeOther = (int)spellTmp2.type;
 
-									if( check0 != check1 ){
+									if( typeHeld != typeOther ){
 										continue;
 									}
 
@@ -666,11 +666,11 @@ public class Ctrl_Tap : MonoBehaviour {
 					
 					if( cam_gm ){
 						// A drag across the full screen width turns the camera 180 degrees.
-						float	angle = 180.0f / Screen.width;
+						float	degPerPixel = 180.0f / Screen.width;
 						float	deltaX = mousePos.x - mMousePosPrev.x;
 							
 						mMousePosPrev = mousePos;
-						cam_gm.SetRotVal( deltaX * angle );
+						cam_gm.SetRotVal( deltaX * degPerPixel );
 					}
 				}
 

@@ -30,8 +30,8 @@ public class Logo : MonoBehaviour {
 		if(logoTex != null)
 		{
 			m_TexRect.height = 1.5f * Screen.height;
-			float pre = (float)logoTex.width / (float)logoTex.height;
-			m_TexRect.width = m_TexRect.height * pre;
+			float aspect = (float)logoTex.width / (float)logoTex.height;
+			m_TexRect.width = m_TexRect.height * aspect;
 			m_TexRect.x = (Screen.width - m_TexRect.width) * 0.5f;
 			m_TexRect.y = (Screen.height - m_TexRect.height) * 0.5f;
 		}

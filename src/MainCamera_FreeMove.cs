@@ -53,7 +53,7 @@ public class MainCamera_FreeMove : MonoBehaviour
 	private AnimalDefine.eMtnIdx	mMtnIdx_PreFrame;	// 前フレームの動き
 	private	float				mCamMoveLen_Max = 50.0f;
 	
-	private	float				mCntZoom;			// ズーム進行中のフレーム数
+	private	float				mCntZoom;			// ズーム進行の残り秒数
 	
 	
 	//====================================================================================================
@@ -366,27 +366,27 @@ public class MainCamera_FreeMove : MonoBehaviour
 			    mSpellType == AnimalDefine.eSpellType.eParrot)
 			{
 				posTgt.y			+= tgtHeight;
-				Vector3 camToTgtVec	= posCam - posTgt;
+				Vector3 tgtToCamVec	= posCam - posTgt;
 				// Flattened before normalising so the camera keeps its horizontal bearing; if
 				// camera and target share x and z the vector is zero.
-				camToTgtVec.y		= 0.0f;
-				camToTgtVec			= Vector3.Normalize(camToTgtVec);
+				tgtToCamVec.y		= 0.0f;
+				tgtToCamVec			= Vector3.Normalize(tgtToCamVec);
 
-				camToTgtVec *= camTgtLen;
-				camToTgtVec.y += camHeight;
-				posCam = posTgt + camToTgtVec;
+				tgtToCamVec *= camTgtLen;
+				tgtToCamVec.y += camHeight;
+				posCam = posTgt + tgtToCamVec;
 			}
 			else
 			{
 				posTgt.y			= tgtHeight;
-				Vector3 camToTgtVec	= posCam - posTgt;
-				camToTgtVec.y		= 0.0f;
-				camToTgtVec			= Vector3.Normalize(camToTgtVec);
+				Vector3 tgtToCamVec	= posCam - posTgt;
+				tgtToCamVec.y		= 0.0f;
+				tgtToCamVec			= Vector3.Normalize(tgtToCamVec);
 
-				camToTgtVec *= camTgtLen;
+				tgtToCamVec *= camTgtLen;
 				posCam = posTgt;
 				posCam.y = 0.0f;
-				posCam += camToTgtVec;
+				posCam += tgtToCamVec;
 				posCam.y = camHeight;
 			}
 			break;

@@ -170,12 +170,12 @@ public class MainCamera_World : MonoBehaviour
 	}
 
 	// obj : 起点になるオブジェクト.
-	// type : 探したい名前.
+	// name : 探したい名前.
 	// 見つからなかったら nullが返る.
-	private static GameObject SearchFind(GameObject obj, string type)
+	private static GameObject SearchFind(GameObject obj, string name)
 	{
 		// 子供の検索.
-		Transform o = obj.transform.Find(type);
+		Transform o = obj.transform.Find(name);
 
 		if (o == null) {
 			// 見つからないのならさかのぼってルートに向かう.
@@ -184,7 +184,7 @@ public class MainCamera_World : MonoBehaviour
 				// nullなら終わり.
 				if (tmp == null) { break; }
 				// 見つかったら終了.
-				o = tmp.transform.Find(type);
+				o = tmp.transform.Find(name);
 				if (o != null) { break; }
 
 				tmp = tmp.transform.parent;

@@ -359,7 +359,7 @@ public class MainLoop_ScreenSaver : MonoBehaviour {
 	private void AnimalCreaterPosCorrect(){
 		Vector3 camera_pos = cameraArray[0].transform.position;
 		// Half the vertical FOV, in radians.
-		float info_r = cameraArray[0].fieldOfView * Mathf.Deg2Rad * 0.5f;
+		float half_fov = cameraArray[0].fieldOfView * Mathf.Deg2Rad * 0.5f;
 		float width = Screen.width;
 		float height = Screen.height;
 		float rate = width / height;
@@ -369,7 +369,7 @@ public class MainLoop_ScreenSaver : MonoBehaviour {
 			float xdiff = obj_pos.x - camera_pos.x;
 			// Half the visible height at the creator's x distance; times aspect*0.5 gives a
 			// quarter of the visible width.
-			float height2 = xdiff * Mathf.Tan(info_r);
+			float height2 = xdiff * Mathf.Tan(half_fov);
 			float length2 = height2 * rate * 0.5f;
 
 			// Creators on the +z side move toward -z and the others toward +z, by that amount.

@@ -10,14 +10,14 @@ public class ObjectLoader : MonoBehaviour
 	{
 		// Creates each persistent manager only if none exists yet, so reloading a scene doesn't
 		// duplicate them.
-		AnimalPrefabManager man = FindObjectOfType(typeof(AnimalPrefabManager)) as AnimalPrefabManager;
-		if( null == man )Instantiate( mAnimalPrefabManager );
+		AnimalPrefabManager prefabMan = FindObjectOfType(typeof(AnimalPrefabManager)) as AnimalPrefabManager;
+		if( null == prefabMan )Instantiate( mAnimalPrefabManager );
 
-    SaveManager man2 = FindObjectOfType(typeof(SaveManager)) as SaveManager;
-    if (null == man2)Instantiate(mSaveManager);
+    SaveManager saveMan = FindObjectOfType(typeof(SaveManager)) as SaveManager;
+    if (null == saveMan)Instantiate(mSaveManager);
 
-    SceanInfo man3 = FindObjectOfType(typeof(SceanInfo)) as SceanInfo;
-    if (null == man3)Instantiate(mSceanInfo);
+    SceanInfo sceanInfo = FindObjectOfType(typeof(SceanInfo)) as SceanInfo;
+    if (null == sceanInfo)Instantiate(mSceanInfo);
 
   }
 	

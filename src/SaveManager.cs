@@ -59,7 +59,7 @@ public class SaveManager : MonoBehaviour
         // The header is two ints in this order, update flag then version; Save writes them in the
         // same order.
         int update  = LoadInt();        //更新フラグ
-        int verno   = LoadInt();        //セーブファイルバージョンNo
+        int ver     = LoadInt();        //セーブファイルバージョンNo
         gameObject.SendMessage("FileLoadEnd");
 
         // A missing or empty file leaves getint at 0, so update stays 0 and this reports -1.
@@ -70,7 +70,7 @@ public class SaveManager : MonoBehaviour
         }
         else
         {
-            return verno;
+            return ver;
         }
     }
     /// <summary>

@@ -124,20 +124,20 @@ public class ShopButton : MonoBehaviour {
 
 		m_PosSet.x = Screen.width * posRatioX;
 		
-		int font_size = 50;
+		int bottom_margin = 50;
 
 		// The larger of the two screen classes gets the smaller margin, 90 against 100, because
 		// the tests are checked in this order.
 		if( Screen.width >= 1024 && Screen.height >= 768){
 
-			font_size = 90;
+			bottom_margin = 90;
 		}
 		else if( Screen.width >= 960 && Screen.height >= 640 ){
 
-			font_size = 100;
+			bottom_margin = 100;
 		}
 
-		m_PosSet.y = Screen.height - ( font_size + m_Rect.height );
+		m_PosSet.y = Screen.height - ( bottom_margin + m_Rect.height );
 
 		// 微調整
 		m_PosSet.y -= 2.0f * ( Screen.height / 320.0f );

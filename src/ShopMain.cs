@@ -78,35 +78,35 @@ public class ShopMain : MonoBehaviour {
 
         mState     = EShopState.Init;
         mSceanIn   = true;
-        Vector2 v2 = Vector2.zero;
+        Vector2 btnPos = Vector2.zero;
         // Button size scales with screen height against a 320-pixel reference; at 640 pixels high
         // the default 50 becomes 100.
-        float   rs = btnSize * ((float)Screen.height / 320.0f );
+        float   scaledBtnSize = btnSize * ((float)Screen.height / 320.0f );
         // With an ad banner shown, the whole button row moves up by the banner height and each
         // plate applies its own offset.
         if( AdUtil.CheckExistAd() ){
-            v2.y += AdUtil.GetAdHeight();
+            btnPos.y += AdUtil.GetAdHeight();
             for( int i=0; i<plateExecArray.Length; i++ ){
                 plateExecArray[i].SetAdCorrect();
             }
         }
         if( btnBack ){
-            v2.x += rs * 0.5f;
-            v2.y += rs * 0.5f;
-            btnBack.Init( v2, rs, PushBtn_Back );
+            btnPos.x += scaledBtnSize * 0.5f;
+            btnPos.y += scaledBtnSize * 0.5f;
+            btnBack.Init( btnPos, scaledBtnSize, PushBtn_Back );
         }
         if( btnRestore ){
             // Restore keeps the y set for Back and sits at the right edge, half a button in from
             // the border.
-            v2.x  = Screen.width - rs * 0.5f;
-            btnRestore.Init( v2, rs, PushBtn_Restore );
+            btnPos.x  = Screen.width - scaledBtnSize * 0.5f;
+            btnRestore.Init( btnPos, scaledBtnSize, PushBtn_Restore );
         }
         if( btnAdvertise ){
             // The Advertise button goes one button width left of Restore and a tenth of a button
             // higher, so it depends on the x set for Restore.
-            v2.x -= rs;
-            v2.y += rs * 0.1f;
-            btnAdvertise.Init( v2, rs, PushBtn_Advertise );
+            btnPos.x -= scaledBtnSize;
+            btnPos.y += scaledBtnSize * 0.1f;
+            btnAdvertise.Init( btnPos, scaledBtnSize, PushBtn_Advertise );
         }
         PlateInfoUpdate();
 

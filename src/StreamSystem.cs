@@ -141,8 +141,8 @@ public class StreamSystem : MonoBehaviour
         // At end of stream no reply is sent, so the caller keeps its reset 0.
         if (binRead.BaseStream.Position < binRead.BaseStream.Length)
         {
-            byte toukou_data = binRead.ReadByte();
-            gameObject.SendMessage("FileManByte", toukou_data);
+            byte val = binRead.ReadByte();
+            gameObject.SendMessage("FileManByte", val);
         }
     }
     /// <summary>
@@ -152,8 +152,8 @@ public class StreamSystem : MonoBehaviour
     {
         if (binRead.BaseStream.Position < binRead.BaseStream.Length)
         {
-            int tousouData = binRead.ReadInt32();
-            gameObject.SendMessage("FileManInt", tousouData);
+            int val = binRead.ReadInt32();
+            gameObject.SendMessage("FileManInt", val);
         }
     }
     /// <summary>
